@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Reuses SliderBar behavior unchanged.
+/// </summary>
+public class SpiderSliderBar : SliderBar 
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Reuses SimpleButton behavior unchanged.
+/// </summary>
+public class ClapButton : SimpleButton
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Reuses SliderBar behavior unchanged.
+/// </summary>
+public class SettingAlphaSlider : SliderBar
+{
+}

@@ -83,9 +83,9 @@ public static class Scenes
 		return s;
 	}
 
-	static GameObject Prefab(string name, string sprite = null)
+	static GameObject Prefab(string name)
 	{
-		return Engine.Prefab(Obj(name, null, 0, 0, sprite ?? name));
+		return Engine.Prefab(Obj(name, null, 0, 0, name));
 	}
 
 	static void Camera()
@@ -145,7 +145,7 @@ public static class Scenes
 
 		var net = Obj("Net", null, -5.5f, -1, "Net").AddComponent<NetManager>();
 		net.spider = Slider<SpiderSliderBar>("Spider", net.gameObject, 0, 0, 2.5f, true, TouchLayer.Net, 0);
-		net.spider.startValue = 0.5f;
+		net.spider.startValue = 0.25f;
 
 		BuildTopRight(star);
 		Obj("Test").AddComponent<Test>().o = character;
@@ -244,7 +244,7 @@ public static class Scenes
 
 	static GameObject BuildSettingLayer()
 	{
-		var o = Prefab("SettingLayer", "SettingLayer");
+		var o = Prefab("SettingLayer");
 		var v = Box<UnLockSettingView>(o, 11, 8.5f);
 		o.GetComponent<BoxCollider2D>().offset = new Vector2(-0.5f, -0.5f);
 		v.layer = TouchLayer.SettingUI;
@@ -307,7 +307,7 @@ public static class Scenes
 
 	static GameObject BuildAboutUs()
 	{
-		var o = Prefab("AboutUs", "AboutUs");
+		var o = Prefab("AboutUs");
 		var view = Obj("AboutView", o, 0, 0, "AboutEn");
 		var adapt = view.AddComponent<SpriteLanguageAdapt>();
 		adapt.En_Sprite = view.GetComponent<SpriteRenderer>().sprite;

@@ -13,7 +13,7 @@ static class Game
 	public static readonly List<string> Lines = new List<string>();
 	public static readonly Vector2 ClapAt = new Vector2(3.97f, 4.3f), HandClapButton = new Vector2(4.97f, 4.3f),
 		SettingButton = new Vector2(5.97f, 4.3f), LeftEar = new Vector2(-1.2f, 1.7f), RightHand = new Vector2(1.5f, -0.3f),
-		Belly = new Vector2(0, -0.8f), Face = new Vector2(0, 0.7f), Bird = new Vector2(4.5f, -2.8f), Spider = new Vector2(-5.5f, -1);
+		Belly = new Vector2(0, -0.8f), Face = new Vector2(0, 0.7f), Bird = new Vector2(4.5f, -2.8f), Spider = new Vector2(-5.5f, -2.25f);
 
 	/// <summary>A launch; without a prefs file the guide was seen already. Bought kinds are the test's own call.</summary>
 	public static void Start(string prefs = null, SystemLanguage language = SystemLanguage.English, RuntimePlatform platform = RuntimePlatform.LinuxPlayer, params UnLockKind[] bought)

@@ -81,8 +81,8 @@ public class JobTests
 		Assert.Equal(1, Count("instantiate ClapHelp"));
 		Wait(1.7f);
 		Assert.True(RecordManager.ShareManager.IsUserStartClapDetecting());
-		Microphone.Hear(Wav(0.9f, Every(0.5f, 6)));
-		Wait(3.2f);
+		Microphone.Hear(Wav(0.9f, Every(0.75f, 6)));
+		Wait(4.5f);
 		Assert.Equal("DanceMotion", State("Character"));
 		Assert.Equal("5", Text("Score"));
 		Assert.Equal("5", Text("Combo"));

@@ -35,7 +35,7 @@ public class RuleTests
 	{
 		Start();
 		TapTempoDance();
-		TapOnBeats(2);
+		TapOnBeats(2, 0.05f);
 		Assert.Equal("FaceGood", Sprite("Face"));
 		TapOnBeats(1, 0.1f);
 		Assert.Equal("FaceOk", Sprite("Face"));
@@ -63,8 +63,8 @@ public class RuleTests
 		Start();
 		Tap(HandClapButton);
 		Wait(1.7f);
-		Microphone.Hear(Wav(0.9f, Every(0.5f, 71)));
-		Wait(37);
+		Microphone.Hear(Wav(0.9f, Every(0.75f, 71)));
+		Wait(54);
 		Assert.Equal(1, Count("instantiate HappyNewYear"));
 		Assert.Equal(5, Count("instantiate Stars"));
 		Assert.Equal(3, Count("instantiate Gift"));
@@ -77,11 +77,11 @@ public class RuleTests
 		Tap(ClapAt);
 		Wait(3.5f);
 		Tap(ClapAt);
-		Assert.Equal("120", Text("Tempo"));
+		Assert.Equal("80", Text("Tempo"));
 		Assert.True(TopRightManager.ShareManager.IsTapClicking());
 		Wait(28 / 60f);
 		Tap(ClapAt);
-		Assert.Equal(2, Count("text Tempo 120"));
+		Assert.Equal("120", Text("Tempo"));
 		Assert.False(TopRightManager.ShareManager.IsTapClicking());
 	}
 
@@ -132,7 +132,7 @@ public class RuleTests
 	{
 		Start();
 		NetManager.ShareManager.spider.Value(1.5f);
-		Assert.Equal(0.5f, NetManager.ShareManager.spider.Value());
+		Assert.Equal(0.25f, NetManager.ShareManager.spider.Value());
 		Player.Drag(Spider.x, Spider.y, Spider.x, 4);
 		Assert.Equal(1, NetManager.ShareManager.spider.Value());
 		Assert.Equal("200", Text("Tempo"));
@@ -144,10 +144,10 @@ public class RuleTests
 		Start();
 		Tap(HandClapButton);
 		Wait(1.7f);
-		Microphone.Hear(Wav(0.2f, Every(0.5f, 4)));
+		Microphone.Hear(Wav(0.2f, Every(0.75f, 4)));
 		Wait(3);
 		Assert.True(RecordManager.ShareManager.IsUserStartClapDetecting());
-		Microphone.Hear(Wav(0.9f, Every(0.5f, 4).Concat(Every(0.5f, 4, 0.6f)).ToArray()));
+		Microphone.Hear(Wav(0.9f, Every(0.75f, 4).Concat(Every(0.75f, 4, 0.6f)).ToArray()));
 		Wait(3);
 		Assert.Equal("DanceMotion", State("Character"));
 		Assert.Equal("3", Text("Score"));

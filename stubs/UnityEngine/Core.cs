@@ -115,7 +115,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy
 		{

@@ -147,7 +147,7 @@ public static class Scenes
 		net.spider = Slider<SpiderSliderBar>("Spider", net.gameObject, 0, 0, 2.5f, true, TouchLayer.Net, 0);
 		net.spider.startValue = 0.25f;
 
-		BuildTopRight(star);
+		BuildTopRight();
 		Obj("Test").AddComponent<Test>().o = character;
 	}
 
@@ -224,7 +224,7 @@ public static class Scenes
 		bird.happyNewYearObject = happyNewYear;
 	}
 
-	static void BuildTopRight(GameObject star)
+	static void BuildTopRight()
 	{
 		var o = Obj("TopRight");
 		var t = o.AddComponent<TopRightManager>();

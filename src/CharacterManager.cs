@@ -49,6 +49,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 	private IEnumerator _playDoubleClickEnumerator = null;
 	private IEnumerator _resetFaceEnumerator = null;
 	private IEnumerator _danceEnumerator = null;
+	private IEnumerator _showClapHandEnumerator = null;
     static CharacterManager _manager = null;
     public static CharacterManager ShareManager
     {
@@ -160,7 +161,8 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		{
 			return;
 		}
-		StartCoroutine(_showClapHand());
+		_showClapHandEnumerator = _showClapHand();
+		StartCoroutine(_showClapHandEnumerator);
 
 	}
 
@@ -848,6 +850,11 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 	public void StartHandClapDance()
 	{
 		_clapType = ClapType.Hand;
+		if(_showClapHandEnumerator != null)
+		{
+			StopCoroutine(_showClapHandEnumerator);
+			_showClapHandEnumerator = null;
+		}
 		_stopOneClickAnimationIfCan();
     	_stopDoubleClickAnimationIfCan();
 		_playDance();

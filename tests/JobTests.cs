@@ -79,7 +79,7 @@ public class JobTests
 		Tap(HandClapButton);
 		Assert.Equal("ClapHandMotion", State("Character"));
 		Assert.Equal(1, Count("instantiate ClapHelp"));
-		Wait(1.7f);
+		Wait(0.6f);
 		Assert.True(RecordManager.ShareManager.IsUserStartClapDetecting());
 		Microphone.Hear(Wav(0.9f, Every(0.75f, 6)));
 		Wait(4.5f);

@@ -173,12 +173,16 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		_animator.Play(CharacterManager.AnimationKind.ClapHandMotion.ToString(),0,0);
 		_currentAnimationKind = CharacterManager.AnimationKind.ClapHandMotion;
 		float time = _animationsLength[AnimationKind.ClapHandMotion.ToString()];
-		// Waits one extra frame after the clip length before returning to Idle.
+		// Waits one extra frame after the clip length before returning to Idle, unless a tap has
+		// started another motion meanwhile.
 		yield return new WaitForSeconds(time);
 		yield return null;
-		_animationRunType = AnimationRunType.None;
-		_animator.Play(CharacterManager.AnimationKind.Idle.ToString(),0,0);
-		_currentAnimationKind = CharacterManager.AnimationKind.Idle;
+		if(_currentAnimationKind == CharacterManager.AnimationKind.ClapHandMotion)
+		{
+			_animationRunType = AnimationRunType.None;
+			_animator.Play(CharacterManager.AnimationKind.Idle.ToString(),0,0);
+			_currentAnimationKind = CharacterManager.AnimationKind.Idle;
+		}
 	}
 
 	public void _onClapHandStartInit()
@@ -207,7 +211,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		// ClickDelayTime instead.
 		float newUpdateTime = Time.time - delayTime;
 		float diff = Mathf.Abs(_clapTime - newUpdateTime);
-		diff = diff > _perTime ? _perTime : diff;
+		diff = diff % _perTime;
 		// Fold the offset to the distance from the nearest beat, then express it as a fraction of
 		// a beat. Example: at 120 BPM _perTime is 0.5 s, so an offset of 0.4 s folds to 0.1 s and
 		// rate 0.2 scores as faces[1]; below 0.15 scores faces[0], and 0.25 or more breaks the
@@ -294,7 +298,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 
 		float newUpdateTime = Time.time - delayTime;
 		float diff = Mathf.Abs(_clapTime - newUpdateTime);
-		diff = diff > _perTime ? _perTime : diff;
+		diff = diff % _perTime;
 		diff = diff > _perTime / 2 ? _perTime - diff : diff;
 		float rate = diff / _perTime;
 

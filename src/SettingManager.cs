@@ -72,7 +72,7 @@ public class SettingManager : MonoBehaviour
     {
         float fadeTime = 5.5f;
         float runTime = 0;
-        Color c = Color.clear;
+        Color c = Color.white;
         while (enabled)
         {
             runTime += Time.deltaTime;

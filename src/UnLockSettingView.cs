@@ -34,6 +34,7 @@ public class UnLockSettingView : MonoBehaviour , TouchDelegate  {
 	private BoxCollider2D _touchCollider2D;
 
 	private IEnumerator _fadeEnumerator;
+	private IEnumerator _showEnumerator;
 	void Awake ()
 	{
 		// Main points at the most recently awakened instance and is cleared in OnDestroy.
@@ -125,6 +126,11 @@ public class UnLockSettingView : MonoBehaviour , TouchDelegate  {
 			g.gameObject.SetActive(false);
 		}
 		TopRightManager.ShareManager.gameObject.SetActive(false);
+		// A show still pending from the last drag's end would bring the top-right UI back mid-drag.
+		if(_showEnumerator != null)
+		{
+			StopCoroutine(_showEnumerator);
+		}
 		// The running fade is stopped first so two coroutines never write background.color at
 		// once.
 		if(_fadeEnumerator != null)
@@ -142,7 +148,8 @@ public class UnLockSettingView : MonoBehaviour , TouchDelegate  {
 			g.gameObject.SetActive(true);
 		}
 		// The top-right UI comes back 0.5 seconds after the other objects.
-		StartCoroutine(_showHideGameObjects());
+		_showEnumerator = _showHideGameObjects();
+		StartCoroutine(_showEnumerator);
 		if(_fadeEnumerator != null)
 		{
 			StopCoroutine(_fadeEnumerator);

@@ -111,7 +111,7 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 		// Distance to the nearest beat, folded to at most half a beat. With a 0.5 beat and a 0.4
 		// difference, this gives 0.1 and percent 0.2, which counts.
 		float delay_time = Mathf.Abs(_clapTime - shouldClapTime);
-		delay_time = delay_time > _perTime ? _perTime : delay_time;
+		delay_time = delay_time % _perTime;
 		delay_time = delay_time > _perTime / 2.0f ? _perTime - delay_time : delay_time;
 		float percent = delay_time / _perTime;
 		Debug.Log(percent);

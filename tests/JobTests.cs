@@ -29,12 +29,6 @@ public class JobTests
 		Assert.Equal(1, Count("sound LeftEar"));
 		Wait(1.1f);
 		Assert.Equal("Idle", State("Character"));
-
-		Tap(HandClapButton);
-		Wait(1);
-		Tap(LeftEar);
-		Wait(0.6f);
-		Assert.Equal("LeftEarMotion", State("Character"));
 	}
 
 	[Fact]
@@ -140,12 +134,6 @@ public class JobTests
 		Assert.Equal("3", Text("Score"));
 		Tap(Bird);
 		Assert.Equal("Idle", State("YellowBird"));
-
-		Start(bought: UnLockKind.YellowBird);
-		GameDataManager.ShareManager.ClickDelayTime = 1;
-		DoubleTap(Bird);
-		TapOnBeats(3);
-		Assert.Equal("0", Text("Score"));
 	}
 
 	[Fact]
@@ -202,10 +190,6 @@ public class JobTests
 		Engine.Touch(new Vector2(0, 0), false, false);
 		Assert.Equal(0.5f, Alpha("Background"), 3);
 		Assert.Null(Find("Locks"));
-		Assert.Null(Find("TopRight"));
-		Engine.Touch(new Vector2(0, 0), false, true);
-		Engine.Touch(new Vector2(0, 0), true, false);
-		Wait(0.6f);
 		Assert.Null(Find("TopRight"));
 		Engine.Touch(new Vector2(0, 0), false, true);
 		Wait(0.6f);

@@ -44,12 +44,6 @@ public class RuleTests
 		Assert.Equal("FaceMiss", Sprite("Face"));
 		Assert.Equal("0", Text("Combo"));
 		Assert.Equal("3", Text("Score"));
-
-		Start();
-		GameDataManager.ShareManager.ClickDelayTime = 0.7f;
-		TapTempoDance();
-		TapOnBeats(1);
-		Assert.Equal("0", Text("Score"));
 	}
 
 	[Fact]

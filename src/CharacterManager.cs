@@ -189,8 +189,8 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 	{
 		float updateTime = 0.07f;
 		_clapType = ClapType.Hand;
-		_maxCombo = 0;
-		SequenceBar.Main.Value(_maxCombo);
+		_combo = 0;
+		SequenceBar.Main.Value(_combo);
 		// Starts the last clap 0.07 s in the past.
 		_lastUserClapTime = Time.time - updateTime;
 	}
@@ -222,34 +222,34 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		if(rate < 0.15f)
 		{
 			face.sprite = faces[0];
-			_maxCombo ++;
+			_combo ++;
 			ScoreManager.ShareManager.AddScore();
 		}
 		else if(rate < 0.25f)
 		{
 			face.sprite = faces[1];
-			_maxCombo ++;
+			_combo ++;
 			ScoreManager.ShareManager.AddScore();
 		}
 		else if(!this._isHoldMax)
 		{	
 			face.sprite = faces[2];
-			_maxCombo = 0;
+			_combo = 0;
 		}
-		if(_maxCombo == 10 && !this._isHoldMax)
+		if(_combo == 10 && !this._isHoldMax)
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			SimpleAudioManager.ShareManager.PlayOneShot("happy1",false,1);
 			StartCoroutine(_holdMax(2.5f));
 		}
-		else if(_maxCombo == 30 && !this._isHoldMax)
+		else if(_combo == 30 && !this._isHoldMax)
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			ShowGiftBar.Main.AddGift();
 			SimpleAudioManager.ShareManager.PlayOneShot("happy2",false,1);
 			StartCoroutine(_holdMax(3.9f));
 		}
-		else if(_maxCombo == 50 && !this._isHoldMax)
+		else if(_combo == 50 && !this._isHoldMax)
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			Instantiate(happyNewYearObject,Vector3.zero,Quaternion.identity);
@@ -257,15 +257,15 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 			SimpleAudioManager.ShareManager.PlayOneShot("bianpaoyear",false,1);
 			StartCoroutine(_holdMax(4.3f));
 		}
-		else if(_maxCombo >= 60 && !this._isHoldMax && _maxCombo % 10 == 0)
+		else if(_combo >= 60 && !this._isHoldMax && _combo % 10 == 0)
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			ShowGiftBar.Main.AddGift();
 			SimpleAudioManager.ShareManager.PlayOneShot("happy2",false,1);
 			StartCoroutine(_holdMax(3.9f));
 		}
-		SequenceBar.Main.Value(_maxCombo);
-		MaxComboManager.ShareManager.UpdateMax(_maxCombo);
+		SequenceBar.Main.Value(_combo);
+		MaxComboManager.ShareManager.UpdateMax(_combo);
 		_lastUserClapTime = newUpdateTime;
 		resetFace();
 
@@ -306,35 +306,35 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		if(rate < 0.15f)
 		{
 			face.sprite = faces[0];
-			_maxCombo ++;
+			_combo ++;
 			ScoreManager.ShareManager.AddScore();
 		}
 		else if(rate < 0.25f)
 		{
 			face.sprite = faces[1];
-			_maxCombo ++;
+			_combo ++;
 			ScoreManager.ShareManager.AddScore();
 		}
 		else if(!this._isHoldMax)
 		{	
 			face.sprite = faces[2];
-			_maxCombo = 0;
+			_combo = 0;
 		}
 		// Unlike hand mode, the 10, 30 and 50 rewards here neither check nor start a hold, and
 		// past 60 a reward comes every 20 rather than every 10.
-		if(_maxCombo == 10)
+		if(_combo == 10)
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			SimpleAudioManager.ShareManager.PlayOneShot("happy1",false,1);
 		}
-		else if(_maxCombo == 30 )
+		else if(_combo == 30 )
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			ShowGiftBar.Main.AddGift();
 			SimpleAudioManager.ShareManager.PlayOneShot("happy2",false,1);
 
 		}
-		else if(_maxCombo == 50)
+		else if(_combo == 50)
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			Instantiate(happyNewYearObject,Vector3.zero,Quaternion.identity);
@@ -342,7 +342,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 			SimpleAudioManager.ShareManager.PlayOneShot("bianpaoyear",false,1);
 
 		}
-		else if(_maxCombo >= 60 && !this._isHoldMax && _maxCombo % 20 == 0)
+		else if(_combo >= 60 && !this._isHoldMax && _combo % 20 == 0)
 		{
 			Instantiate(starObject,Vector3.zero,Quaternion.identity);
 			ShowGiftBar.Main.AddGift();
@@ -350,8 +350,8 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 			StartCoroutine(_holdMax(3.9f));
 
 		}
-		SequenceBar.Main.Value(_maxCombo);
-		MaxComboManager.ShareManager.UpdateMax(_maxCombo);
+		SequenceBar.Main.Value(_combo);
+		MaxComboManager.ShareManager.UpdateMax(_combo);
 		_lastUserClapTime = newUpdateTime;
 		resetFace();
 
@@ -377,9 +377,9 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		if(!_isHoldMax)
 		{
 			face.sprite = faces[1];
-			_maxCombo = 0;
+			_combo = 0;
 		}
-		SequenceBar.Main.Value(_maxCombo);
+		SequenceBar.Main.Value(_combo);
 	}
 	public bool OnTouchBegin(Vector2 touchPoint)
 	{
@@ -532,9 +532,9 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		if(_isHoldMax)
 		{
 			face.sprite = faces[0];
-			_maxCombo ++;
-			SequenceBar.Main.Value(_maxCombo);
-			MaxComboManager.ShareManager.UpdateMax(_maxCombo);
+			_combo ++;
+			SequenceBar.Main.Value(_combo);
+			MaxComboManager.ShareManager.UpdateMax(_combo);
 			resetFace();
 		}
 
@@ -849,7 +849,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 			_playDoubleClickEnumerator = null;
 		}
     }
-	int _maxCombo = 0;
+	int _combo = 0;
 
 	public void StartHandClapDance()
 	{
@@ -879,8 +879,8 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 	bool _isHoldMax = false;
 	void _onClapClickStartInit()
 	{
-		_maxCombo = 0;
-		SequenceBar.Main.Value(_maxCombo);
+		_combo = 0;
+		SequenceBar.Main.Value(_combo);
 		_clapFlag = 1;
 
 	}

@@ -58,7 +58,7 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 	private float _lastUserClapTime;
 	private float _perTime;
 	private float _clapTime;
-	private int _maxCombo;
+	private int _combo;
 	void Awake ()
 	{
 		_main = this;
@@ -99,7 +99,7 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 		if(_clapType == ClapType.None)
 		{
 			_clapType = ClapType.Click;
-			_maxCombo = 0;
+			_combo = 0;
 			_lastUserClapTime = Time.time - clickDelayTime;
 		}
 		if(_clapType != ClapType.Click)
@@ -118,46 +118,46 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 		// Both bands currently act the same, so anything within 25% of a beat extends the combo.
 		if(percent < 0.15f)
 		{
-			_maxCombo ++;
+			_combo ++;
 			ScoreManager.ShareManager.AddScore();
 		}
 		else if(percent < 0.25f)
 		{
-			_maxCombo ++;
+			_combo ++;
 			ScoreManager.ShareManager.AddScore();
 		}
 		else
 		{
-			_maxCombo = 0;
+			_combo = 0;
 		}
 		// Rewards come at combos of 10, 30 and 50, then every 20 from 60 on. Gifts are given at
 		// 30, 60, 80 and so on.
-		if(_maxCombo == 10)
+		if(_combo == 10)
 		{
 			Instantiate(starObject, Vector3.zero, Quaternion.identity);
 			SimpleAudioManager.ShareManager.PlayOneShot("happy1", false, 1.0f);
 		}
-		else if(_maxCombo == 30)
+		else if(_combo == 30)
 		{
 			Instantiate(starObject, Vector3.zero, Quaternion.identity);
 			ShowGiftBar.Main.AddGift();
 			SimpleAudioManager.ShareManager.PlayOneShot("happy2", false, 1.0f);
 		}
-		else if(_maxCombo == 50)
+		else if(_combo == 50)
 		{
 			Instantiate(starObject, Vector3.zero, Quaternion.identity);
 			Instantiate(happyNewYearObject, Vector3.zero, Quaternion.identity);
 			SimpleAudioManager.ShareManager.PlayOneShot("happy3", false, 1.0f);
 			SimpleAudioManager.ShareManager.PlayOneShot("bianpaoyear", false, 1.0f);
 		}
-		else if(_maxCombo >= 60 && _maxCombo % 20 == 0)
+		else if(_combo >= 60 && _combo % 20 == 0)
 		{
 			Instantiate(starObject, Vector3.zero, Quaternion.identity);
 			ShowGiftBar.Main.AddGift();
 			SimpleAudioManager.ShareManager.PlayOneShot("happy2", false, 1.0f);
 		}
-		SequenceBar.Main.Value(_maxCombo);
-		MaxComboManager.ShareManager.UpdateMax(_maxCombo);
+		SequenceBar.Main.Value(_combo);
+		MaxComboManager.ShareManager.UpdateMax(_combo);
 		_lastUserClapTime = shouldClapTime;
 		resetDetectClick();
 	}
@@ -178,8 +178,8 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 	IEnumerator _detectUnClick()
 	{
 		yield return new WaitForSeconds(1.5f * _perTime);
-		_maxCombo = 0;
-		SequenceBar.Main.Value(_maxCombo);
+		_combo = 0;
+		SequenceBar.Main.Value(_combo);
 	}
 	void _onDanceStart()
 	{

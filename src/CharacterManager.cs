@@ -430,7 +430,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 			}
 			else if(faceCollider2D.OverlapPoint(touchPoint) && _currentAnimationKind == AnimationKind.ListenMotion)
 			{
-				ShowStopLisntenAnimation();
+				ShowStopListenAnimation();
 				RecordManager.ShareManager.StopFiveSecRecordIfCan();
 				RecordingPrompt.Main.ShowNormal();
 			}
@@ -637,7 +637,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		// gives the face 0.25.
 		c.a = a * a;
 		face.color = c;
-		GameDataManager.ShareManager.SetCharacterAlphaAlpha(a);
+		GameDataManager.ShareManager.SetCharacterAlpha(a);
 		setAlpha(GameDataManager.ShareManager.CharacterAlpha(),_renderer);
 		setAlpha(a * a, face);
 		
@@ -659,12 +659,12 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		_animator.Play(AnimationKind.ListenMotion.ToString(),0,0f);
 	}
 
-	public void ShowStopLisntenAnimation()
+	public void ShowStopListenAnimation()
 	{
-		StartCoroutine(_ShowStopLisntenAnimation());
+		StartCoroutine(_ShowStopListenAnimation());
 	}
 
-	IEnumerator _ShowStopLisntenAnimation()
+	IEnumerator _ShowStopListenAnimation()
 	{
 		_currentAnimationKind = AnimationKind.StopMotion;
 		_animator.Play(AnimationKind.StopMotion.ToString(),0,0f);
@@ -716,7 +716,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 				str = "Tripe";
 				break;
 		}
-		SimpleAudioManager.ShareManager.PlayOnShotWithOutCache(str,false,1f);
+		SimpleAudioManager.ShareManager.PlayOneShotWithoutCache(str,false,1f);
 		StartCoroutine(_playOneClickEnumerator);
 	}
 

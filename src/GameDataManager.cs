@@ -86,7 +86,7 @@ public class GameDataManager : MonoBehaviour
 		return PlayerPrefs.GetFloat("CharacterAlpha", 1.0f);
 	}
 
-	public void SetCharacterAlphaAlpha(float a)
+	public void SetCharacterAlpha(float a)
 	{
 		PlayerPrefs.SetFloat("CharacterAlpha", a);
 	}

@@ -125,7 +125,7 @@ public class RecordManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(5.0f);
 		_endRecord();
-		CharacterManager.ShareManager.ShowStopLisntenAnimation();
+		CharacterManager.ShareManager.ShowStopListenAnimation();
 		RecordingPrompt.Main.ShowNormal();
 	}
 

@@ -104,7 +104,7 @@ public class SimpleAudioManager : MonoBehaviour
     /// <summary>
     /// Loads every time and skips the cache, and stops the current sound first.
     /// </summary>
-    public void PlayOnShotWithOutCache(string path, bool isLoop = false, float volume = 1)
+    public void PlayOneShotWithoutCache(string path, bool isLoop = false, float volume = 1)
     {
         Stop();
         path = "Sounds/" + path;

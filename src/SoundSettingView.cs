@@ -29,12 +29,12 @@ public class SoundSettingView : MonoBehaviour ,TouchDelegate
         ourAppsButton.onClick = _onClickOurAppsButton;
     }
 
-    void _onClickAboutUsButton(Button button, Vector2 touchPoin)
+    void _onClickAboutUsButton(Button button, Vector2 touchPoint)
     {
         Instantiate(aboutUsView, Vector3.zero, Quaternion.identity);
     }
 
-    void _onClickOurAppsButton(Button button, Vector2 touchPoin)
+    void _onClickOurAppsButton(Button button, Vector2 touchPoint)
     {
         Application.OpenURL("http://apps.example/OurApps/index.html");
     }
@@ -79,13 +79,13 @@ public class SoundSettingView : MonoBehaviour ,TouchDelegate
     /// The index of the pressed button in selectButtons is the stored clap sound, then that sound
     /// plays at once as a preview.
     /// </summary>
-    void _onClickSelectButton(Button button, Vector2 touchPoin)
+    void _onClickSelectButton(Button button, Vector2 touchPoint)
     {
         GameDataManager.ShareManager.setClapSound(_findIndex(button));
         CharacterManager.ShareManager.PlayClapSound();
     }
 
-    void _onClickGameCenterButton(Button button, Vector2 touchPoin)
+    void _onClickGameCenterButton(Button button, Vector2 touchPoint)
     {
         GameCenterManager.ShareManager.ReportScoreAndShowLeaderBoard();
     }

@@ -184,7 +184,7 @@ public class TopRightManager : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         RecordManager.ShareManager.StartUserStartClapDetect();
     }
-	void _OnClickSettingButton(Button button,Vector2 touchPoin)
+	void _OnClickSettingButton(Button button,Vector2 touchPoint)
 	{
 		Instantiate(settingLayer, Vector3.zero, Quaternion.identity);
 	}

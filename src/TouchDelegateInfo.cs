@@ -5,12 +5,12 @@ public class TouchDelegateInfo
 {
 	public int layerIndex;
 	public int inLayerOrder;
-	public TouchDelegate touchDeledate;
+	public TouchDelegate touchDelegate;
 
-	public TouchDelegateInfo(int layerIndex, int inLayerOrder, TouchDelegate touchDeledate)
+	public TouchDelegateInfo(int layerIndex, int inLayerOrder, TouchDelegate touchDelegate)
 	{
 		this.layerIndex = layerIndex;
 		this.inLayerOrder = inLayerOrder;
-		this.touchDeledate = touchDeledate;
+		this.touchDelegate = touchDelegate;
 	}
 }

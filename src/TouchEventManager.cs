@@ -145,10 +145,10 @@ public class TouchEventManager : MonoBehaviour
                         for (int i = 0; i < _touchDelegateInfos.Count; i++)
                         {
                             TouchDelegateInfo info = _touchDelegateInfos[i];
-                            if (info.touchDeledate.OnTouchBegin(touchPos2D))
+                            if (info.touchDelegate.OnTouchBegin(touchPos2D))
                             {
                                 isTouching = true;
-                                _touchDelegateHolder = info.touchDeledate;
+                                _touchDelegateHolder = info.touchDelegate;
                                 lastTouchPos = touchPos2D;
                                 break;
                             }
@@ -191,7 +191,7 @@ public class TouchEventManager : MonoBehaviour
 	{
 		foreach (TouchDelegateInfo info in _touchDelegateInfos)
 		{
-			if (info.touchDeledate == touchDelegate)
+			if (info.touchDelegate == touchDelegate)
 			{
 				Debug.LogWarning("touchDelegate has Added");
 				return;
@@ -211,7 +211,7 @@ public class TouchEventManager : MonoBehaviour
 		int layerIndex = _layerIndex(layer);
 		foreach (TouchDelegateInfo info in _touchDelegateInfos)
 		{
-			if (info.touchDeledate == touchDelegate)
+			if (info.touchDelegate == touchDelegate)
 			{
 				info.layerIndex = layerIndex;
 				info.inLayerOrder = inLayerOrder;
@@ -230,7 +230,7 @@ public class TouchEventManager : MonoBehaviour
 	{
 		for (int i = 0; i < _touchDelegateInfos.Count; i++)
 		{
-			if (_touchDelegateInfos[i].touchDeledate == touchDelegate)
+			if (_touchDelegateInfos[i].touchDelegate == touchDelegate)
 			{
 				_touchDelegateInfos.RemoveAt(i);
 				return;
@@ -252,9 +252,9 @@ public interface TouchDelegate {
 
 public interface ButtonListener {
 
-	void OnTouchDown(Button button, Vector2 touchPoin);
+	void OnTouchDown(Button button, Vector2 touchPoint);
 
-	void OnTouchUp(Button button, Vector2 touchPoin);
+	void OnTouchUp(Button button, Vector2 touchPoint);
 }
 
 /// <summary>

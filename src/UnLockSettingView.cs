@@ -59,7 +59,7 @@ public class UnLockSettingView : MonoBehaviour , TouchDelegate  {
 	/// Every lock button shares this handler, and the cast expects only LockButtons to be wired to
 	/// it. Only a locked button opens the help view.
 	/// </summary>
-	void OnClick(Button button, Vector2 touchPoin)
+	void OnClick(Button button, Vector2 touchPoint)
 	{
 		LockButton lockButton = (LockButton)button;
 		if(lockButton.isLock())

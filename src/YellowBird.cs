@@ -223,9 +223,9 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 		_animator.speed = 1.0f;
 		_state = YellowBirdState.Shout;
 		_animator.Play(YellowBirdAnimation.Shout.ToString(), 0, 0.0f);
-		SimpleAudioManager.ShareManager.PlayOnShotWithOutCache("yellowBirdShout",
-		                                                       false,
-		                                                       1.0f);
+		SimpleAudioManager.ShareManager.PlayOneShotWithoutCache("yellowBirdShout",
+		                                                        false,
+		                                                        1.0f);
 
 	}
 	void _endShout()

@@ -8,15 +8,15 @@ using System.Collections.Generic;
 /// </summary>
 public class TouchOrderComparer : IComparer<TouchDelegateInfo>
 {
-	public int Compare(TouchDelegateInfo info_1, TouchDelegateInfo info_0)
+	public int Compare(TouchDelegateInfo x, TouchDelegateInfo y)
 	{
-		if (info_0.layerIndex > info_1.layerIndex)
+		if (y.layerIndex > x.layerIndex)
 		{
 			return 1;
 		}
-		else if (info_0.layerIndex == info_1.layerIndex)
+		else if (y.layerIndex == x.layerIndex)
 		{
-			return info_0.inLayerOrder - info_1.inLayerOrder;
+			return y.inLayerOrder - x.inLayerOrder;
 		}
 		return -1;
 	}

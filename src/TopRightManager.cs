@@ -128,9 +128,9 @@ public class TopRightManager : MonoBehaviour
 				{
 					// Two taps more than 3 seconds apart restart the measurement from the second
 					// tap.
-					float times = Mathf.Abs(_tapTimes[0] - _tapTimes[1]);
+					float interval = Mathf.Abs(_tapTimes[0] - _tapTimes[1]);
 
-					if (times > 3)
+					if (interval > 3)
 					{
 						_tapTimes.Clear();
 						_tapTimes.Add(Time.time);
@@ -140,7 +140,7 @@ public class TopRightManager : MonoBehaviour
 						_tapManager.HideTap();
 						// Converts the tap interval to a per-minute count, e.g. 0.5 seconds apart
 						// gives 120; the limit of 3 seconds keeps it at least 20.
-						int clap = (int)(60 / times);
+						int clap = (int)(60 / interval);
 						StartCoroutine(_endClap(clap));
 					}
 					

@@ -504,19 +504,17 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		if(_animationRunType == AnimationRunType.DoubleClick)
 		{
 			PlayClapSound();
-			float perTime = 60.0f / ClapBar.Main.Value();
-			_perTime = perTime;
+			_perTime = 60.0f / ClapBar.Main.Value();
 			// Stretches one animation cycle to exactly one beat. Example: DanceMotion is 0.6335 s,
-			// and at 120 BPM perTime is 0.5 s, giving speed of about 1.267. ClapBar.Main.Value()
+			// and at 120 BPM _perTime is 0.5 s, giving speed of about 1.267. ClapBar.Main.Value()
 			// must not be zero.
-			_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / perTime;
+			_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / _perTime;
 		}
 		else if(_animationRunType == AnimationRunType.Dance)
 		{
 
-			float perTime = 60.0f / ClapBar.Main.Value();
-			_perTime = perTime;
-			_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / perTime;
+			_perTime = 60.0f / ClapBar.Main.Value();
+			_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / _perTime;
 		}
 	}
 
@@ -842,10 +840,9 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 		{
 			_currentAnimationKind = kind;
 			_animationRunType = AnimationRunType.DoubleClick;
-			float perTime = 60.0f / ClapBar.Main.Value();
-			_perTime = perTime;
+			_perTime = 60.0f / ClapBar.Main.Value();
 			_animator.Play(_currentAnimationKind.ToString(),0,0f);
-			_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / perTime;
+			_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / _perTime;
 			_playDoubleClickEnumerator = null;
 		}
     }
@@ -901,10 +898,9 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 
 		_currentAnimationKind = AnimationKind.DanceMotion;
 		_animationRunType = AnimationRunType.Dance;
-		float perTime = 60.0f / ClapBar.Main.Value();
-		_perTime = perTime;
+		_perTime = 60.0f / ClapBar.Main.Value();
 		_animator.Play(_currentAnimationKind.ToString(),0,0f);
-		_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / perTime;
+		_animator.speed = _animationsLength[_currentAnimationKind.ToString()] / _perTime;
 
 	}
 

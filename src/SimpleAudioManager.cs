@@ -108,8 +108,7 @@ public class SimpleAudioManager : MonoBehaviour
     {
         Stop();
         path = "Sounds/" + path;
-        AudioClip aC = null;
-        aC = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+        AudioClip aC = Resources.Load(path, typeof(AudioClip)) as AudioClip;
         audio.volume = volume;
         audio.loop = isLoop;
         audio.PlayOneShot(aC);

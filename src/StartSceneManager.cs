@@ -52,7 +52,6 @@ public class StartSceneManager : MonoBehaviour {
 	}
 
 	private bool HasShowGuideScene() {
-		var value = PlayerPrefs.GetInt ("ShowGuideScene", 0);
-		return value == 1 ? true : false; 
+		return PlayerPrefs.GetInt ("ShowGuideScene", 0) == 1;
 	}
 }

@@ -82,9 +82,8 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 		_clapType = ClapType.Click;
 		// Beat length in seconds. A ClapBar value of 120 gives 0.5, so the animator speed is 0.7 /
 		// 0.5 = 1.4.
-		float per_time = 60.0f / ClapBar.Main.Value();
-		_perTime = per_time;
-		_animator.speed = _danceAnimationLength/per_time;			
+		_perTime = 60.0f / ClapBar.Main.Value();
+		_animator.speed = _danceAnimationLength/_perTime;			
 		_state = YellowBirdState.Dance;
 		_animator.Play(YellowBirdAnimation.Dance.ToString(), 0, 0.0f);
 	}
@@ -193,9 +192,8 @@ public class YellowBird : MonoBehaviour , TouchDelegate
 	void _onDanceEnd()
 	{
 		// The tempo is re-read each loop, so a ClapBar change applies from the next beat.
-		float per_time = 60.0f / ClapBar.Main.Value();
-		_perTime = per_time;
-		_animator.speed = _danceAnimationLength/per_time;			
+		_perTime = 60.0f / ClapBar.Main.Value();
+		_animator.speed = _danceAnimationLength/_perTime;			
 
 	}
 	public YellowBirdState State()

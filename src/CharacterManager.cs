@@ -85,8 +85,8 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 	{
 		// The last instance to wake becomes the shared one; OnDestroy clears it.
 		_manager = this;
-		_animator = base.GetComponent<Animator>();
-		_renderer = base.GetComponent<SpriteRenderer>();
+		_animator = GetComponent<Animator>();
+		_renderer = GetComponent<SpriteRenderer>();
 		_init();
 	}
 
@@ -170,18 +170,18 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 	{
 		_animator.speed = 1f;
 		_animationRunType = AnimationRunType.None;
-		_animator.Play(CharacterManager.AnimationKind.ClapHandMotion.ToString(),0,0);
-		_currentAnimationKind = CharacterManager.AnimationKind.ClapHandMotion;
+		_animator.Play(AnimationKind.ClapHandMotion.ToString(),0,0);
+		_currentAnimationKind = AnimationKind.ClapHandMotion;
 		float time = _animationsLength[AnimationKind.ClapHandMotion.ToString()];
 		// Waits one extra frame after the clip length before returning to Idle, unless a tap has
 		// started another motion meanwhile.
 		yield return new WaitForSeconds(time);
 		yield return null;
-		if(_currentAnimationKind == CharacterManager.AnimationKind.ClapHandMotion)
+		if(_currentAnimationKind == AnimationKind.ClapHandMotion)
 		{
 			_animationRunType = AnimationRunType.None;
-			_animator.Play(CharacterManager.AnimationKind.Idle.ToString(),0,0);
-			_currentAnimationKind = CharacterManager.AnimationKind.Idle;
+			_animator.Play(AnimationKind.Idle.ToString(),0,0);
+			_currentAnimationKind = AnimationKind.Idle;
 		}
 	}
 
@@ -474,7 +474,7 @@ public class CharacterManager : MonoBehaviour,TouchDelegate
 			_stopDoubleClickAnimationIfCan();
 			_animationRunType = AnimationRunType.None;
 			_animator.Play(AnimationKind.Idle.ToString(),0,0f);
-			_currentAnimationKind = CharacterManager.AnimationKind.Idle;
+			_currentAnimationKind = AnimationKind.Idle;
 			_clapType = ClapType.None;
 			GameCenterManager.ShareManager.ReportScore();
 			// Returning true consumes the touch; it is only returned when a looping double-tap

@@ -40,7 +40,7 @@ public class ShowGiftBar : MonoBehaviour {
 
 		// Each call spawns its own gift and counts it separately, so overlapping calls each add
 		// one.
-		var g = Instantiate (giftObject, new Vector3(-0, -1, 0), Quaternion.identity) as GameObject;
+		var g = Instantiate (giftObject, new Vector3(0, -1, 0), Quaternion.identity) as GameObject;
 
 		yield return new WaitForSeconds (1.55f);
 

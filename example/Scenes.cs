@@ -250,9 +250,9 @@ public static class Scenes
 		v.layer = TouchLayer.SettingUI;
 		v.background = Obj("Panel", o, 0, 0, "Panel").GetComponent<SpriteRenderer>();
 		var locks = Obj("Locks", o);
-		var buttons = new LockButton[7];
 		string[] names = { "WaveHand", "ClapHand", "ClapTripe", "ClapFoot", "ClapEar", "YellowBird", "UnLockAll" };
-		for (int i = 0; i < 7; i++)
+		var buttons = new LockButton[names.Length];
+		for (int i = 0; i < names.Length; i++)
 		{
 			buttons[i] = Btn<LockButton>(names[i] + "Button", locks, i < 6 ? -4 + 1.5f * i : -4, i < 6 ? 2.5f : 1.2f, TouchLayer.SettingUI, 2);
 			buttons[i].lockObject = Obj(names[i] + "Lock", buttons[i].gameObject, 0.3f, 0.3f, "Lock");
